@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// Pool whose objects get a random terrain shape before they are first positioned.
+/// </summary>
+public class TerrainObjects : ObjectPool
+{ 
+    public float terrainMinRadius = 3f, terrainMaxRadius = 8f;
+    public float randomisation = 1f;
+
+    /// <summary>
+    /// Hides the base Awake so shapes are generated between Init and positioning; otherwise overlap
+    /// checks would use the old bounds.
+    /// </summary>
+    void Awake()
+    {
+        Init();
+
+        GameObject[] objectPool = GetObjectPool();
+        for (int i = 0; i < objectPool.Length; i++)
+        {
+            if (objectPool[i].GetComponent<RandomTerrain>())
+            {
+                RandomTerrain terrain = objectPool[i].GetComponent<RandomTerrain>();
+                float newRadius = Random.Range(terrainMinRadius, terrainMaxRadius);
+                // Randomisation is fixed at 1 here, so the field above is not used.
+                terrain.GenerateShape(newRadius, 1f);
+            }
+        }
+
+        SetObjectPositions();
+    }
+
+    public override void Respawn(GameObject go)
+    {
+        base.Respawn(go);
+    }
+}
