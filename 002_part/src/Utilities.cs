@@ -26,9 +26,8 @@ public class Utilities : MonoBehaviour
             pos = RandomPos(player, fov, min, max);
         }
 
-        // repeats equals 19 only when the final try also failed, so a spot that is clear on the
-        // last try is still hidden.
-        if (repeats == 19)
+        // After the last try the spot given is checked once more, so only an overlapping one hides.
+        if (repeats == 19 && CheckInside(bounds, objectPoolBounds, pos))
         {
             go.SetActive(false);
         }
