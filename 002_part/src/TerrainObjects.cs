@@ -23,8 +23,7 @@ public class TerrainObjects : ObjectPool
             {
                 RandomTerrain terrain = objectPool[i].GetComponent<RandomTerrain>();
                 float newRadius = Random.Range(terrainMinRadius, terrainMaxRadius);
-                // Randomisation is fixed at 1 here, so the field above is not used.
-                terrain.GenerateShape(newRadius, 1f);
+                terrain.GenerateShape(newRadius, randomisation);
             }
         }
 
