@@ -573,7 +573,7 @@ public class GameSettings : MonoBehaviour
 
 		// Formats as MM:SS, e.g. 75.4 gives "01:15".
 		string minutes = Mathf.Floor (currentTime / 60).ToString ("00");
-		string seconds = (currentTime % 60).ToString ("00");
+		string seconds = Mathf.Floor (currentTime % 60).ToString ("00");
 		string miliseconds = ((currentTime * 100) % 60).ToString ("00");
 
 		hudTimeUi.text = minutes + ":" + seconds;
