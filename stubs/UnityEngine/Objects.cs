@@ -107,7 +107,8 @@ namespace UnityEngine
         public GameObject(string name = "New Game Object")
         {
             this.name = name;
-            transform = AddComponent<Transform>();
+            transform = new Transform { owner = this };
+            components.Add(transform);
             Engine.objects.Add(this);
         }
 
