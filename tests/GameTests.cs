@@ -48,6 +48,8 @@ public class GameTests : GameTest
         Assert.Equal(new[] { "HUD" }, Panels());
         Assert.Equal(GameSettings.GameMode.Easy, settings.gameMode);
         Assert.False(settings.enemies.activeSelf || settings.hudScoreContainerUI.activeSelf);
+        Assert.Single(Regex.Matches(Printed("wait 61"), "Time Up Sound"));
+        Assert.Equal(new[] { "End Screen Easy" }, Panels());
     }
 
     void Shows(string button, string panel, float timeScale)
@@ -185,6 +187,8 @@ public class GameTests : GameTest
             var path = rock.GetComponent<Ferr2D_Path>().pathVerts;
             Assert.InRange(path.Count, 3, 6);
             Assert.Equal(path.Max(v => v.x) - path.Min(v => v.x), rock.renderer.bounds.size.x, 3);
+            float[] radii = path.Select(v => ((Vector3)v).magnitude).ToArray();
+            Assert.True(radii.Max() - radii.Min() <= 1f);
         }
         GameObject[] shown = rocks.Where(r => r.activeSelf).ToArray();
         Assert.All(shown, r => Assert.Single(shown, g => g.renderer.bounds.Intersects(r.renderer.bounds)));
