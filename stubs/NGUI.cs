@@ -26,27 +26,29 @@ public class UIStretch : MonoBehaviour { }
 /// While enabled, moves its value from where it was toward `to` over duration, after delay, on frame
 /// time (so that it also runs while the game is paused); then disables itself and calls back.
 /// </summary>
-public abstract class UITweener : MonoBehaviour
+public abstract class UITweener<TSelf, T> : MonoBehaviour where TSelf : UITweener<TSelf, T>
 {
     public float duration = 1f;
     public float delay;
+    public T from, to;
     float elapsed;
     bool running;
     readonly List<Action> onFinished = new List<Action>();
 
     public void AddOnFinished(Action callback) { onFinished.Add(callback); }
 
-    protected abstract void Capture();
-    protected abstract void Sample(float factor);
+    protected abstract T current { get; set; }
+    protected abstract T Lerp(T a, T b, float factor);
 
     /// <summary>
-    /// Takes the object's tween of this kind, or adds one, and starts it again; a delay already set
-    /// stays, the callbacks of an earlier run go.
+    /// Takes the object's tween of this kind, or adds one, and starts it again toward the value; a
+    /// delay already set stays, the callbacks of an earlier run go.
     /// </summary>
-    protected static T Begin<T>(GameObject go, float duration) where T : UITweener
+    public static TSelf Begin(GameObject go, float duration, T value)
     {
-        T tween = go.GetComponent<T>() ?? go.AddComponent<T>();
+        TSelf tween = go.GetComponent<TSelf>() ?? go.AddComponent<TSelf>();
         tween.duration = duration;
+        tween.to = value;
         tween.running = false;
         tween.onFinished.Clear();
         tween.enabled = true;
@@ -61,11 +63,11 @@ public abstract class UITweener : MonoBehaviour
         {
             running = true;
             elapsed = 0f;
-            Capture();
+            from = current;
         }
         elapsed += Time.unscaledDeltaTime;
         float factor = duration > 0f ? Mathf.Clamp01((elapsed - delay) / duration) : 1f;
-        Sample(factor);
+        current = Lerp(from, to, factor);
         if (factor >= 1f)
         {
             running = false;
@@ -75,47 +77,20 @@ public abstract class UITweener : MonoBehaviour
     }
 }
 
-public class TweenColor : UITweener
+public class TweenColor : UITweener<TweenColor, Color>
 {
-    public Color from, to = Color.white;
-
-    protected override void Capture() { from = GetComponent<UIWidget>().color; }
-    protected override void Sample(float factor) { GetComponent<UIWidget>().color = Color.Lerp(from, to, factor); }
-
-    public static TweenColor Begin(GameObject go, float duration, Color color)
-    {
-        TweenColor tween = Begin<TweenColor>(go, duration);
-        tween.to = color;
-        return tween;
-    }
+    protected override Color current { get { return GetComponent<UIWidget>().color; } set { GetComponent<UIWidget>().color = value; } }
+    protected override Color Lerp(Color a, Color b, float factor) { return Color.Lerp(a, b, factor); }
 }
 
-public class TweenAlpha : UITweener
+public class TweenAlpha : UITweener<TweenAlpha, float>
 {
-    public float from, to = 1f;
-
-    protected override void Capture() { from = GetComponent<UIWidget>().alpha; }
-    protected override void Sample(float factor) { GetComponent<UIWidget>().alpha = Mathf.Lerp(from, to, factor); }
-
-    public static TweenAlpha Begin(GameObject go, float duration, float alpha)
-    {
-        TweenAlpha tween = Begin<TweenAlpha>(go, duration);
-        tween.to = alpha;
-        return tween;
-    }
+    protected override float current { get { return GetComponent<UIWidget>().alpha; } set { GetComponent<UIWidget>().alpha = value; } }
+    protected override float Lerp(float a, float b, float factor) { return Mathf.Lerp(a, b, factor); }
 }
 
-public class TweenScale : UITweener
+public class TweenScale : UITweener<TweenScale, Vector3>
 {
-    public Vector3 from, to = Vector3.one;
-
-    protected override void Capture() { from = transform.localScale; }
-    protected override void Sample(float factor) { transform.localScale = Vector3.Lerp(from, to, factor); }
-
-    public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
-    {
-        TweenScale tween = Begin<TweenScale>(go, duration);
-        tween.to = scale;
-        return tween;
-    }
+    protected override Vector3 current { get { return transform.localScale; } set { transform.localScale = value; } }
+    protected override Vector3 Lerp(Vector3 a, Vector3 b, float factor) { return Vector3.Lerp(a, b, factor); }
 }
