@@ -17,10 +17,9 @@ public static class Host
 {
     public const float FrameTime = 1f / 60f;
 
-    /// <summary>From a clean state, loads the scene and runs its first frame.</summary>
+    /// <summary>Loads the scene and runs its first frame.</summary>
     public static string Start(string scene)
     {
-        Engine.Reset();
         Scenes.Register();
         Engine.Load(scene);
         Frames(1);

@@ -18,6 +18,7 @@ public abstract class GameTest
     {
         UnityEngine.Random.seed = 1;
         GameSettings.musicOn = GameSettings.sfxOn = true;
+        Engine.Reset();
         Host.Start(scene);
         settings = UnityEngine.Object.FindObjectOfType<GameSettings>();
     }

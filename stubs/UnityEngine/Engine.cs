@@ -36,12 +36,13 @@ namespace UnityEngine
         public static string scene { get; private set; }
         public static bool quit { get; internal set; }
 
+        static Engine() => CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+
         public static void AddScene(string name, Action build) => scenes[name] = build;
 
         /// <summary>Back to a clean state: no objects, time at 0, no input and no saved prefs.</summary>
         public static void Reset()
         {
-            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             objects.ToList().ForEach(Remove);
             destroyQueue.Clear();
             coroutines.Clear();
