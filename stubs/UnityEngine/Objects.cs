@@ -247,6 +247,9 @@ namespace UnityEngine
             value?.children.Add(this);
         }
 
+        /// <summary>A box at the object, sized by its scale and the given size.</summary>
+        internal Bounds Box(Vector3 size) => new Bounds(position, Vector3.Scale(lossyScale, size));
+
         public Vector3 up => rotation * Vector3.up;
         public Vector3 forward => rotation * Vector3.forward;
         public int childCount => children.Count;
