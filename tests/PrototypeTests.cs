@@ -12,6 +12,11 @@ public class PrototypeTests : GameTest
     {
         Run("mouse 720 1280");
         Near(topRight, Find("Marker").position);
+        // A click in a frame shorter than the physics step still counts.
+        Input.mousePosition = Vector3.zero;
+        Input.buttonsDown.Add("Fire1");
+        Engine.Frame(Time.fixedDeltaTime / 4);
+        Near(-topRight, Find("Marker").position);
     }
 
     [Fact]
@@ -55,5 +60,10 @@ public class SplashTests : GameTest
         GameSettings main = Object.FindObjectOfType<GameSettings>();
         Run("wait 6");
         Assert.Same(main, Object.FindObjectOfType<GameSettings>());
+        // Without the fade in, it still holds, fades out and loads Main.
+        Engine.Load("Splash");
+        Object.FindObjectOfType<FadeInOut>().fadeIn = false;
+        Run("wait 5");
+        Assert.Equal("Main", Engine.scene);
     }
 }

@@ -9,7 +9,7 @@ public class movemouse : MonoBehaviour
     public virtual void Start()
     {
     }
-    public virtual void FixedUpdate()
+    public virtual void Update()
     {
         if (Input.GetButtonDown("Fire1")) {
             // Without a set screenPoint.z this projects at the camera plane; z is then zeroed so

@@ -42,12 +42,12 @@ public class FadeInOut : MonoBehaviour
 			widget.color = Color.black;
 			// Starts from black and tweens back to the widget's own colour after initialDelay.
 			TweenColor.Begin (gameObject, fadeTime, startColor).delay = initialDelay;
+		}
 
-			if (fadeOut) {
-				// A second tween on the same object carries the finish callback that starts the
-				// fade out.
-				TweenColor.Begin (gameObject, fadeTime, startColor).AddOnFinished (FadeOut);
-			}
+		if (fadeOut) {
+			// A tween to the widget's own colour, the second on the object after a fade in, carries
+			// the finish callback that starts the fade out.
+			TweenColor.Begin (gameObject, fadeTime, startColor).AddOnFinished (FadeOut);
 		}
 	}
 
