@@ -25,7 +25,7 @@ public class GameTests : GameTest
     [Fact]
     public void J6_FirstPlayShowsHowToPlayThenPlaysNormal()
     {
-        Run("wait 1", "click play");
+        Run("click play");
         Assert.Equal(new[] { "How To Play Normal" }, Panels());
         Assert.True(settings.howToPlayNormalPlayButton.activeSelf);
         Assert.False(settings.howToPlayNormalBackButton.activeSelf);
@@ -96,7 +96,7 @@ public class GameTests : GameTest
     public void J10_FishCollectsAFlowerForTimeScoreAndComboThenItRespawns()
     {
         PlayNormal();
-        Run("wait 25");
+        Run("wait 5");
         FlowerPickup flower = Pool("Flowers")[0].GetComponent<FlowerPickup>();
         float time = GameSettings.GetTime();
         flower.transform.position = Fish.transform.position;
@@ -107,6 +107,7 @@ public class GameTests : GameTest
         Assert.Equal("500", settings.hudScoreUi.text);
         Assert.Equal("1x", settings.comboUI.text);
         Assert.True(Fish.comboAnimation.GetComponentInChildren<ParticleSystem>().isPlaying);
+        Assert.True(GameSettings.IsPlaying);
         Run("wait 0.5");
         Assert.Equal(1f, settings.comboUI.alpha);
         Run("wait 1.5");

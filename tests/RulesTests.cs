@@ -19,6 +19,10 @@ public class RulesTests : GameTest
         Assert.Equal(Color.green, settings.hudTimeUi.color);
         Run("wait 1");
         Assert.Equal(Color.white, settings.hudTimeUi.color);
+        Run("click pause", "click menu", "click play");
+        float start = GameSettings.GetTime();
+        settings.AddTime();
+        Assert.Equal(25f, GameSettings.GetTime() - start, 3);
     }
 
     [Fact]

@@ -147,9 +147,8 @@ public class FishController : MonoBehaviour
 
 	void OnTriggerEnter (Collider hit)
 	{
-	    // Reacts only while a round runs, since the timer drops below startTime only after play
-	    // begins.
-	    if (hit.tag == "Enemy"&&GameSettings.GetTime () < gameSettings.startTime) {
+	    // Reacts only while a round runs.
+	    if (hit.tag == "Enemy"&&GameSettings.IsPlaying) {
 			Debug.Log (GameSettings.GetTime ());
 			// Restarting the coroutine makes a second hit replay the shock from the start rather
 			// than overlap.
@@ -159,7 +158,7 @@ public class FishController : MonoBehaviour
 	}
     public void ComboAnimation()
     {
-        if (GameSettings.GetTime () < gameSettings.startTime)
+        if (GameSettings.IsPlaying)
         {
 			StopCoroutine("ComboAnimationCo");
 			StartCoroutine("ComboAnimationCo");

@@ -58,6 +58,7 @@ public class GameSettings : MonoBehaviour
 	private float musicMenuVolume;
     public AudioSource musicGame;
 	private float musicGameVolume;
+	private float startTimeToAdd;
 
 	public AudioSource sfxButton;
 
@@ -71,8 +72,8 @@ public class GameSettings : MonoBehaviour
 
 	private FishController fishController;
 	/// <summary>
-	/// Static so other scripts can read the timer through GetTime; a round runs while it is below
-	/// startTime.
+	/// Static so other scripts can read the timer through GetTime; a round runs once it has moved
+	/// from startTime.
 	/// </summary>
 	private static float currentTime;
 	private ObjectPool[] objectScripts;
@@ -96,6 +97,7 @@ public class GameSettings : MonoBehaviour
 		
 		objectScripts = FindObjectsOfType<ObjectPool> ();
 		fishController = FindObjectOfType<FishController> ();
+		startTimeToAdd = timeToAdd;
 		ResetUI ();
 
 
@@ -122,9 +124,10 @@ public class GameSettings : MonoBehaviour
 
 	void ResetUI ()
 	{
-		// The timer resets to startTime, so IsPlaying stays false until the first frame counts it
-		// down.
+		// The timer and the time per flower reset, so IsPlaying stays false until the first frame
+		// counts the timer down.
 		currentTime = startTime;
+		timeToAdd = startTimeToAdd;
         sfxTimeTriggered = false;
 		hudScoreUi.text = "0";
 		comboUI.text = "0";
@@ -495,6 +498,10 @@ public class GameSettings : MonoBehaviour
 	void SelectMusic (AudioSource music)
 	{
 		if (musicOn) {
+			// A fade still running for the other track is stopped, or its end would stop this one.
+			if (selectedAudio != music) {
+				StopCoroutine ("SelectMusicCo");
+			}
 			StartCoroutine ("SelectMusicCo", music);
 		}
     }
@@ -525,7 +532,7 @@ public class GameSettings : MonoBehaviour
 			}
 
 			deselectedAudio.volume = 0f;
-			selectedAudio.volume = 0.2f;
+			selectedAudio.volume = musicVolume;
 			deselectedAudio.Stop ();
 		}
 	}
@@ -564,8 +571,9 @@ public class GameSettings : MonoBehaviour
 	
 	void Update ()
 	{
-		// A round counts as running once the timer has gone below startTime.
-		if (currentTime < startTime) {
+		// A round counts as running once the timer has moved from startTime, even when added time
+		// takes it above.
+		if (currentTime != startTime) {
 			IsPlaying = true;
 		} else {
 			IsPlaying = false;
