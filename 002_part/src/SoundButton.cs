@@ -15,9 +15,10 @@ public class SoundButton : MonoBehaviour
     {
         gameSettings = GameObject.Find("GAME SETTINGS").GetComponent<GameSettings>();
 
-        // The on state is always shown at start, whatever the stored sound setting is.
-        onState.SetActive(true);
-        offState.SetActive(false);
+        // The icon shows the current sound setting.
+        bool state = action == Mode.music ? GameSettings.musicOn : GameSettings.sfxOn;
+        onState.SetActive(state);
+        offState.SetActive(!state);
     }
 
     void OnClick()
