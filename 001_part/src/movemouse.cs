@@ -15,7 +15,7 @@ public class movemouse : MonoBehaviour
             // Without a set screenPoint.z this projects at the camera plane; z is then zeroed so
             // the marker sits on the play plane.
             transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPoint.z));
-            transform.position = new Vector3(transform.position.@x, transform.position.@y, 0);
+            transform.position = new Vector3(transform.position.x, transform.position.y, 0);
         }
     }
 

@@ -10,7 +10,7 @@ public class GameSettings : MonoBehaviour
 {
     public int frameRate = 60;
 
-    public UnityEngine.GameObject hudScoreContainerUI;
+    public GameObject hudScoreContainerUI;
 
     public UILabel endScreenScoreUi;
 
