@@ -30,9 +30,8 @@ public class FloatingObject : MonoBehaviour
     {
         float randomX = Mathf.Sin(Time.time * floatSpeed + floatOffsetX) * floatMovementX;
         float randomY = Mathf.Sin(Time.time * floatSpeed + floatOffsetY) * floatMovementY;
-        float fishPosZ = 0;
 
         // Overrides any other movement each frame; z stays at the start position's z.
-        transform.position = startPos + new Vector3(randomX, randomY, fishPosZ);
+        transform.position = startPos + new Vector3(randomX, randomY, 0);
     }
 }

@@ -476,7 +476,6 @@ public class GameSettings : MonoBehaviour
 
 	public void Twitter ()
     {
-		string tweet = "I just scored " + PlayerPrefs.GetFloat ("highscore") +" in Zenmenex Research's 'Camelina Caper!' Think you can do better? http://camelinacaper.example";
 		TwitterAndroid.init ("TWITTER_CONSUMER_KEY", "TWITTER_CONSUMER_SECRET");
 
 		if (!TwitterAndroid.isLoggedIn ()) {
@@ -582,7 +581,6 @@ public class GameSettings : MonoBehaviour
 		// Formats as MM:SS, e.g. 75.4 gives "01:15".
 		string minutes = Mathf.Floor (currentTime / 60).ToString ("00");
 		string seconds = Mathf.Floor (currentTime % 60).ToString ("00");
-		string miliseconds = ((currentTime * 100) % 60).ToString ("00");
 
 		hudTimeUi.text = minutes + ":" + seconds;
 
