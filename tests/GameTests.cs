@@ -6,7 +6,7 @@ using Xunit;
 public class GameTests : GameTest
 {
     [Fact]
-    public void J5_MenuIsPausedWithMusicTitleAndTheSavedHighScore()
+    public void MenuIsPausedWithMusicTitleAndTheSavedHighScore()
     {
         Assert.Equal(0f, Time.timeScale);
         Assert.True(settings.musicMenu.isPlaying);
@@ -23,7 +23,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void J6_FirstPlayShowsHowToPlayThenPlaysNormal()
+    public void FirstPlayShowsHowToPlayThenPlaysNormal()
     {
         Run("click play");
         Assert.Equal(new[] { "How To Play Normal" }, Panels());
@@ -39,7 +39,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void J7_PracticeIsEasyWithoutEnemiesOrScore()
+    public void PracticeIsEasyWithoutEnemiesOrScore()
     {
         Run("click practice");
         Assert.Equal(new[] { "How To Play Easy" }, Panels());
@@ -60,7 +60,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void J8_EachButtonShowsItsScreen()
+    public void EachButtonShowsItsScreen()
     {
         Shows("about", "About", 0f);
         Shows("back", "Main Menu", 0f);
@@ -79,7 +79,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void J9_TimerTurnsRedThenEndsTheRoundWithScoreAndFact()
+    public void TimerTurnsRedThenEndsTheRoundWithScoreAndFact()
     {
         PlayNormal();
         Run("wait 51.5");
@@ -93,7 +93,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void J10_FishCollectsAFlowerForTimeScoreAndComboThenItRespawns()
+    public void FishCollectsAFlowerForTimeScoreAndComboThenItRespawns()
     {
         PlayNormal();
         Run("wait 5");
@@ -118,7 +118,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void J11_TouchSteersTheFishTheCameraFollowsAndADoubleTapBoosts()
+    public void TouchSteersTheFishTheCameraFollowsAndADoubleTapBoosts()
     {
         PlayNormal();
         Run("touch 700 640 1");
@@ -141,7 +141,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void J12_SoundButtonsToggleMusicAndSfx()
+    public void SoundButtonsToggleMusicAndSfx()
     {
         Run("click options", "click music");
         SoundButton music = Find("music").GetComponent<SoundButton>();
@@ -157,7 +157,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void J13_ShareLogsInThenPostsTheHighScore()
+    public void ShareLogsInThenPostsTheHighScore()
     {
         PlayerPrefs.SetFloat("highscore", 1234);
         Assert.Single(Regex.Matches(Printed("click twitter", "wait 0.1"), @"\[twitter\] I just scored 1234 "));
@@ -165,7 +165,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void J14_PoolIsBuiltFromItsChildrenAndPlacedAgainOnMenu()
+    public void PoolIsBuiltFromItsChildrenAndPlacedAgainOnMenu()
     {
         GameObject[] flowers = Pool("Flowers");
         Assert.Equal(new[] { "Flower 1", "Big Flower 1", "Flower 1 2", "Big Flower 1 2" }, flowers.Select(f => f.name));
@@ -180,7 +180,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void J15_EachRockGetsARandomShapeBeforeItIsPlaced()
+    public void EachRockGetsARandomShapeBeforeItIsPlaced()
     {
         GameObject[] rocks = Pool("Rocks");
         foreach (GameObject rock in rocks)
@@ -196,7 +196,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void J16_BackgroundTilesFillTheViewFollowThePlayerAndAreMadeAgain()
+    public void BackgroundTilesFillTheViewFollowThePlayerAndAreMadeAgain()
     {
         Transform background = settings.background.transform;
         Assert.Equal(1 + 5 * 6, background.childCount);
@@ -211,7 +211,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void J17_BoatCrossesTheTouchBackgroundAndLogsAHit()
+    public void BoatCrossesTheTouchBackgroundAndLogsAHit()
     {
         PlayNormal();
         Transform boat = Find("Boat");
@@ -227,7 +227,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void J18_JellyfishBuildsItsHingedTentacle()
+    public void JellyfishBuildsItsHingedTentacle()
     {
         Transform jelly = Pool("Jellyfish")[0].transform;
         Assert.Equal(1 + 4, jelly.childCount);
@@ -238,7 +238,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void J19_ShadowIsADarkBareCopyThatFollows()
+    public void ShadowIsADarkBareCopyThatFollows()
     {
         Transform boat = Find("Boat");
         GameObject shadow = boat.GetChild(0).gameObject;
@@ -252,7 +252,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void J20_FloatingObjectSwaysAroundItsStart()
+    public void FloatingObjectSwaysAroundItsStart()
     {
         Transform lily = Find("Lily Pad");
         Vector3 start = lily.position;
@@ -262,7 +262,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void J21_TouchBackgroundCoversTheViewAndTheEdgeSnapsToIt()
+    public void TouchBackgroundCoversTheViewAndTheEdgeSnapsToIt()
     {
         Transform touch = Find("Touch Background");
         Near(new Vector3(21f * 720 / 1280, 21f, 1f), touch.localScale);
@@ -272,7 +272,7 @@ public class GameTests : GameTest
     }
 
     [Fact]
-    public void J22_RockPlaysItsSoundWhenThePlayerEntersWhileSfxIsOn()
+    public void RockPlaysItsSoundWhenThePlayerEntersWhileSfxIsOn()
     {
         PlayNormal();
         GameObject rock = Pool("Rocks").First(r => r.GetComponent<TriggerSFX>());

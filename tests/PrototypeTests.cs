@@ -8,7 +8,7 @@ public class PrototypeTests : GameTest
     public PrototypeTests() : base("Prototype") { }
 
     [Fact]
-    public void J1_ClickMovesTheMarkerToThePointOnZ0()
+    public void ClickMovesTheMarkerToThePointOnZ0()
     {
         Run("mouse 720 1280");
         Near(topRight, Find("Marker").position);
@@ -20,7 +20,7 @@ public class PrototypeTests : GameTest
     }
 
     [Fact]
-    public void J2_FishEasesTowardTheMarkerFacesItAndFeedsItsAnimator()
+    public void FishEasesTowardTheMarkerFacesItAndFeedsItsAnimator()
     {
         Run("mouse 720 1280", "wait 0.5");
         Transform fish = Find("Fish");
@@ -32,7 +32,7 @@ public class PrototypeTests : GameTest
     }
 
     [Fact]
-    public void J3_CameraEasesTowardTheFishAtZMinus10()
+    public void CameraEasesTowardTheFishAtZMinus10()
     {
         Run("mouse 720 1280", "wait 1");
         Vector3 camera = Find("Main Camera").position;
@@ -46,7 +46,7 @@ public class SplashTests : GameTest
     public SplashTests() : base("Splash") { }
 
     [Fact]
-    public void J4_FadesInHoldsFadesOutAndLoadsMainOnce()
+    public void FadesInHoldsFadesOutAndLoadsMainOnce()
     {
         UITexture splash = Find("Splash").GetComponent<UITexture>();
         Run("wait 0.3");
